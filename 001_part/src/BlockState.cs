@@ -1,0 +1,10 @@
+public enum BlockState
+{
+    Normal,
+    WaitAnim,
+    ElectricAnim,
+    AfterAnim,
+    Connected,
+    Generating,
+    Rotating
+}

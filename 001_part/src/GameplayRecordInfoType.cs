@@ -1,0 +1,6 @@
+public enum GameplayRecordInfoType
+{
+    GenerateBlocks,
+    RotateBlock,
+    Ping
+}

@@ -1,0 +1,7 @@
+public enum GameplayState
+{
+    Game,
+    Pause,
+    LevelComplete,
+    GameComplete,
+}

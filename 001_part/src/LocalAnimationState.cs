@@ -1,0 +1,6 @@
+public enum LocalAnimationState
+{
+    None,
+    Animating,
+    AnimatingEnd
+}

@@ -1,0 +1,6 @@
+public enum TextureAlignment
+{
+    Top,
+    Bottom,
+    Center
+}

@@ -1,0 +1,22 @@
+/// <summary>
+/// No-op logger: every call discards its input.
+/// </summary>
+public class GAEmptyLogger : IGALogger
+{
+	public void log(string data)
+	{
+		
+	}
+
+	public void logStartRequest(string url)
+	{	
+	}
+
+	public void logSuccessfulRequest(string url)
+	{
+	}
+
+	public void logFailedRequest(string url, string error)
+	{
+	}
+}
