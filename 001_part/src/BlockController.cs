@@ -395,7 +395,7 @@ public class BlockController
         if (currentBlock.TempIsVisited || currentBlock.GetState() == BlockState.Rotating || currentBlock.GetState() == BlockState.Generating)
             return;
         currentBlock.TempIsVisited = true;
-        if (currentBlock.GetState() == BlockState.None)
+        if (currentBlock.GetState() == BlockState.Normal)
         {
             currentBlock.SetBlockToColor(BlockColor.Red);
             currentBlock.SetState(BlockState.Connected);

@@ -47,7 +47,7 @@ public class Level : MonoBehaviour {
 	{
 		AnalyticLogger.SetupGoogleAnalytics();
 		AnalyticLogger.LogGameplayScene();
-		SpriteHelper.SetupCameraOrthographicSize();
+		Configuration.SetOrthographicCamera();
 
 		SpriteHelper.ShadeBlackOut(ref _objBlack, delegate {
 			_isShadeOutCompleted = true;

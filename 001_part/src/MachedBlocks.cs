@@ -17,9 +17,9 @@ public class MachedBlocks
 	{
 		_blockController = blockController;
 
-		// The sound starts only for the first active chain and only during rotation, so
+		// The sound starts only for the first active chain and only while the game runs, so
 		// overlapping chains do not restart it.
-		if (Count == 0 && _blockController.GetState() == BlockControllerState.Rotation)
+		if (Count == 0 && _blockController.GetState() == GameplayState.Game)
 			_blockController.PlayTokSound();
 		++Count;
 

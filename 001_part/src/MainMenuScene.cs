@@ -51,7 +51,7 @@ public class MainMenuScene : MonoBehaviour
 	{
 		AnalyticLogger.SetupGoogleAnalytics();
 		AnalyticLogger.LogMainScene();
-		SpriteHelper.SetupCameraOrthographicSize();
+		Configuration.SetOrthographicCamera();
 
 		var isRu = UserSettingsPath.IsLanguageRu();
 		if (isRu)

@@ -85,7 +85,7 @@ public class SelectLevelScene : MonoBehaviour
 	{
 		AnalyticLogger.SetupGoogleAnalytics();
 		AnalyticLogger.LogSelectLevelScene();
-		SpriteHelper.SetupCameraOrthographicSize();
+		Configuration.SetOrthographicCamera();
 
 		var button = GameObject.Find("ButtonBack").GetComponent<SpriteTwoStatesButton>();
 		button.Clicked += BackButton_Clicked;

@@ -1,5 +1,6 @@
 /// <summary>
 /// No-op logger: every call discards its input.
+/// No-op IGALogger: every call is accepted and discarded.
 /// </summary>
 public class GAEmptyLogger : IGALogger
 {

@@ -1,6 +1,10 @@
+using UnityEngine;
+
 /// A logger interface that can be attached to all the operations executed by the client.
 /// Very useful for debugging pourposes.
-
+/// <summary>
+/// Hooks for analytics request logging: start, success and failure with an error text.
+/// </summary>
 internal interface IGALogger
 {
 	void log(string data);

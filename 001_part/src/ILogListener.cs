@@ -1,0 +1,7 @@
+/// <summary>
+/// Receives every line written through Logger.
+/// </summary>
+public interface ILogListener
+{
+    void Log(string text);
+}
