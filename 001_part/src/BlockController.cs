@@ -169,7 +169,8 @@ public class BlockController
 
         _lineDestroyingPrepareCount = 0;
 
-        Level.StopAllCoroutines();
+        if (Level != null)
+            Level.StopAllCoroutines();
 
         Clear();
 
@@ -363,7 +364,7 @@ public class BlockController
                     // The counter rises here and falls in StartAnim after the delay, so
                     // IsHasLineDestroyingPrepare stays true while any chain waits.
                     _lineDestroyingPrepareCount++;
-                    _level.StartCoroutine(StartAnim(path));
+                    rightColumnBlock.StartCoroutine(StartAnim(path));
                 }
             }
         }

@@ -120,6 +120,15 @@ public static class Configuration
         
         InitPaths();
 
+        LoadConfigFile();
+        if (Config.DebuggingIsEnableScreen == 0)
+            DisableScreenLogging();
+        if (Config.DebuggingIsEnableTcp == 1)
+        {
+            _tcpListener = new TcpLogListener(Config.DebuggingTcpHost, Config.DebuggingTcpPort);
+            Logger.AddListener(_tcpListener);
+        }
+
         _isInited = true;
     }
 

@@ -299,7 +299,7 @@ public class Level : MonoBehaviour {
 
 	public void ShowWinScreen(bool isEndOfLevels)
 	{
-		AnalyticLogger.LogGameplayWinSceneContinueButton();
+		AnalyticLogger.LogGameplayWinScene();
 
 		// Gameplay is paused before the shade so nothing changes under the black screen.
 		PauseImmediately();

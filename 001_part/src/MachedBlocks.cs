@@ -68,7 +68,7 @@ public class MachedBlocks
 		if (_animCount == 0)
 		{
 			// A combo needs at least two lamps lit by the same chain.
-			if (_bulbCnt > 1)
+			if (_bulbCnt > 1 && _blockController.Level != null)
 				_blockController.Level.LevelManager.AddCombo(_bulbCnt);
 			if (_blockController.OnFinishTokAnim != null)
 				_blockController.OnFinishTokAnim();
