@@ -36,6 +36,8 @@ public static class Program
 
         Scenes.Register();
         Player.LoadScene(scene);
+        if (Player.LoadedScene == null)
+            return 1;
         Player.RunFrame();
 
         string line;
@@ -47,8 +49,15 @@ public static class Program
             Console.WriteLine("> " + line);
             if (line == "quit")
                 break;
-            Run(line);
-            Player.RunFrame();
+            try
+            {
+                Run(line);
+                Player.RunFrame();
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + e.Message);
+            }
         }
         Player.Quit();
         return 0;
@@ -72,7 +81,8 @@ public static class Program
                 Player.Wait(float.Parse(rest, CultureInfo.InvariantCulture));
                 break;
             case "send":
-                Player.SendMessage(words[0], words[1], string.Join(" ", words.Skip(2).ToArray()));
+                // Without ARG the method gets null.
+                Player.SendMessage(words[0], words[1], words.Length > 2 ? string.Join(" ", words.Skip(2).ToArray()) : null);
                 break;
             case "pause":
                 Player.Pause(true);

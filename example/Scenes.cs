@@ -168,7 +168,7 @@ public static class Scenes
         Obj("GAAndroidEventListener", null, 0, 0).AddComponent<GAAndroidEventListener>();
     }
 
-    // "City": house1..house6 and house8 (each the building sprite hN and its windows w1..w12), and one
+    // "City": house1..house6 and house8 (each the building sprite hN and its windows w1..w10, unlit), and one
     // unused child, as City and Building read them.
     static void CityObjects(GameObject parent, float x, float y)
     {
@@ -178,8 +178,8 @@ public static class Scenes
         {
             var house = Obj("house" + numbers[i], city, -195 + 65 * i, 0);
             Sprite("h" + numbers[i], house, 0, 0, 56, 200, "h" + numbers[i]);
-            for (var w = 0; w < 12; w++)
-                Sprite("w" + (w + 1), house, -16 + 16 * (w % 3), 75 - 30 * (w / 3), 10, 14, "window");
+            for (var w = 0; w < 10; w++)
+                Sprite("w" + (w + 1), house, -10 + 20 * (w % 2), 70 - 30 * (w / 2), 10, 14, "window").renderer.enabled = false;
         }
         Obj("buildings", city, 0, 0);
     }
