@@ -45,9 +45,9 @@ public class GAAndroidUIManager : MonoBehaviour
 	{
 	}
 	
-	void OnApplicationPause(bool focus)
+	void OnApplicationPause(bool pause)
 	{
-		if(!focus)
+		if(pause)
 		{
 			GAAndroid.Dispatch();   
 		}
