@@ -37,6 +37,15 @@ public class RuleTests : GameTest
         Assert.Equal(1, MachedBlocks.Count);
         Assert.All(Enumerable.Range(0, 6), c => Assert.True(Running(b[0, c])));
         Assert.Equal("0/3", Text("TextTillEnd"));
+
+        // During its wait the upper chain comes to touch the lower one's spent blocks: it waits for them.
+        b = Lay("s0t0s0s0s1s0", "..s0", "s0t2s0s0s0s0");
+        Until(() => b[2, 0].GetState() == BlockState.AfterAnim);
+        TapBlock(b[0, 4]);
+        Until(() => b[2, 1].GetState() == BlockState.AfterAnim);
+        TapBlock(b[1, 1]);
+        Until(() => Text("TextTillEnd") == "2/3");
+        Assert.DoesNotContain("Exception", Log.ToString());
     }
 
     [Fact]

@@ -493,6 +493,9 @@ public class BlockController
 
             GetPathForDestroyingBlocks(null, anyBlock.Row, anyBlock.Column, ref newPath);
 
+            // A null walk means the chain now touches a block past its animation, as in UpdateLogic.
+            if (newPath == null) return null;
+
             var isNewPathIsCopy = true;
             var curLeftConnections = 0;
             var curRightConnections = 0;
