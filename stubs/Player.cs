@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not the real engine): Player is the stand-in's own hook for the example
 // and the tests (it is not a Unity class). It registers scene builders, prefabs and Resources, sets the
-// screen, platform, paths and seed, runs the frame loop (Start, FixedUpdate, Update, coroutines, OnGUI,
+// screen, platform, paths and seed, runs the frame loop (Start, FixedUpdate at each fixed step, Update, coroutines, OnGUI,
 // deferred Destroy, pending LoadLevel), feeds input and reports what is on screen.
 using System;
 using System.Collections.Generic;
@@ -24,6 +24,7 @@ namespace UnityEngine
         internal static int screenWidth = 480;
         internal static int screenHeight = 700;
         private static int _prefabDepth;
+        private static double _fixedTime; // game time the fixed steps have reached
         private static List<MonoBehaviour> _pendingWake; // not null while a scene is being built
 
         static Player()
@@ -81,6 +82,7 @@ namespace UnityEngine
             _prefabDepth = 0;
             Input.Reset();
             Time.frames = 0;
+            _fixedTime = 0;
             Time.fixedDeltaTime = 0.02f;
             Application.targetFrameRate = 0;
             SetScreen(480, 700);
@@ -167,7 +169,8 @@ namespace UnityEngine
                 }
             } while (started);
 
-            SendToRunning("FixedUpdate");
+            for (; _fixedTime + Time.fixedDeltaTime <= Time.now + 1e-6; _fixedTime += Time.fixedDeltaTime)
+                SendToRunning("FixedUpdate");
             SendToRunning("Update");
 
             foreach (var coroutine in coroutines.ToArray())

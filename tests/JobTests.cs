@@ -284,8 +284,9 @@ public class JobTests : GameTest
         Assert.Equal(5, lit(2));
         Assert.Equal(3, LevelSettings.LevelIndex);
 
-        Player.TapWorld(new Vector3(50, 50, 0));
-        Assert.Single(Player.SceneObjects, o => o.name == "Firework(Clone)");
+        for (var i = 0; i < 3; i++)
+            Player.TapWorld(new Vector3(50, 50, 0));
+        Assert.Equal(3, Player.SceneObjects.Count(o => o.name == "Firework(Clone)"));
     }
 
     [Fact]

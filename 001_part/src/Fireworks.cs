@@ -26,7 +26,7 @@ public class Fireworks : MonoBehaviour {
 
 	}
 
-	void FixedUpdate () {
+	void Update () {
 		if (Input.GetMouseButtonUp(0)) {
 			Vector3 touchPosition = Input.mousePosition;
 			StartCoroutine(ShootFirework(touchPosition));
