@@ -114,10 +114,10 @@ public class GAAndroidUIManager : MonoBehaviour
 		{
 			// The same price string goes into OrderTotal and ProductPrice, so with quantity 1 the
 			// totals agree.
-			var price = UnityEngine.Random.Range(1, 24).ToString()+"."+UnityEngine.Random.Range(0, 99).ToString();
+			var price = UnityEngine.Random.Range(1, 24).ToString()+"."+UnityEngine.Random.Range(0, 100).ToString("00");
 			string[] warIndex = {"test1", "test2","test3","test4"};
 			string[] warName = {"test1 Name", "test2 Name","test3 Name","test4 Name"};
-			int warInd = UnityEngine.Random.Range(0, 3);
+			int warInd = UnityEngine.Random.Range(0, warIndex.Length);
 
 			Dictionary<string, string> list = new Dictionary<string, string>();
 			// Appends a random 100–998 suffix so repeated presses send different transaction IDs.
