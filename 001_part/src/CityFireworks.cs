@@ -14,6 +14,7 @@ public class CityFireworks
 
     private bool _toStop;
     private bool _isFireworking;
+    private int _runNumber;
 
     public CityFireworks(Level level, MonoBehaviour monoBehavior, Transform winScreenParticle)
     {
@@ -41,10 +42,10 @@ public class CityFireworks
         _isFireworking = true;
         _toStop = false;
 
-        _monoBehavior.StartCoroutine(MakeFireworks());
+        _monoBehavior.StartCoroutine(MakeFireworks(++_runNumber));
     }
 
-    IEnumerator MakeFireworks()
+    IEnumerator MakeFireworks(int runNumber)
     {
         // After the shift, positions range over x -100..100 and y -150..150.
         var rect = new Rect(60, 90, 200, 300);
@@ -52,7 +53,8 @@ public class CityFireworks
         rect.y -= 240;
 
         var numberOfFirework = 0;
-        while (!_toStop)
+        // A routine left waiting by Stop ends when a later Start has begun its own.
+        while (!_toStop && runNumber == _runNumber)
         {
             var pos = new Vector2(MathHelper.RandomRangeInclude((int) rect.xMin, (int) rect.xMax),
                 MathHelper.RandomRangeInclude((int) rect.yMin, (int) rect.yMax));

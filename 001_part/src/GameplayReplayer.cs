@@ -98,9 +98,9 @@ public class GameplayReplayer
 			if (_currentTime >= recordInfo.TimeFromLastEvent - 0.008333334f)
 			{
 				_replay.Records.PopFront();
-				// Deltas are measured from the previous record, so the clock restarts on every
-				// consumed record; the loop can consume several records in one frame.
-				_currentTime = 0f;
+				// Deltas are measured from the previous record, so the clock keeps only the time past
+				// this record; the loop can consume several records in one frame.
+				_currentTime -= recordInfo.TimeFromLastEvent;
 				if (recordInfo.Type == GameplayRecordInfoType.RotateBlock)
 				{
 					RotateBlock(recordInfo.RotatingBlock);

@@ -350,6 +350,7 @@ public class Level : MonoBehaviour {
 		}
 
 		AnalyticLogger.LogGameplayOverScene();
+		_isGameOver = true;
 		EventLocator.Inst.Perform("GAME_OVER");
 		
 		// Opens the pause panel but hides resume, so the only ways out are restart or exit.

@@ -125,7 +125,9 @@ public class MainMenuScene : MonoBehaviour
 		ButStart.IsCanTouched = ButSettings.IsCanTouched = ButMoreGames.IsCanTouched = false;
 		_isPanelSettingsVisible = true;
 		_panelSettings.gameObject.SetActiveRecursively(true);
-		StartCoroutine(TweetNano.To(0.4f, null, _panelSettings.Y, 0,
+		// Stops a closing slide still running, so its end does not hide the panel again.
+		_panelSettings.GetEx2dSprite().StopAllCoroutines();
+		_panelSettings.GetEx2dSprite().StartCoroutine(TweetNano.To(0.4f, null, _panelSettings.Y, 0,
 		                            (float newY) => { _panelSettings.Y = newY; }) );
 	}
 
@@ -136,7 +138,8 @@ public class MainMenuScene : MonoBehaviour
 		AnalyticLogger.LogMainSettingsSceneExitButton();
 		ButStart.IsCanTouched = ButSettings.IsCanTouched = ButMoreGames.IsCanTouched = true;
 		_isPanelSettingsVisible = false;
-		StartCoroutine(TweetNano.To(0.4f,
+		_panelSettings.GetEx2dSprite().StopAllCoroutines();
+		_panelSettings.GetEx2dSprite().StartCoroutine(TweetNano.To(0.4f,
 		                            () => { _panelSettings.gameObject.SetActiveRecursively(false); },
 		                            _panelSettings.Y, _panelSettingOutY,
 		                            (float newY) => { _panelSettings.Y = newY; }) );

@@ -74,10 +74,11 @@ public class SelectLevelScene : MonoBehaviour
 
 	private void BackButton_Clicked(SpriteButton sender)
 	{
-		if (_isButBackClicked)
+		if (_isButBackClicked || _isShadeInStarted)
 			return;
 
 		_isButBackClicked = true;
+		_isShadeInStarted = true;
 		SpriteHelper.ShadeBlackIn(ref _objBlack, () => { Application.LoadLevel("mainmenu"); });
 	}
 
