@@ -46,7 +46,7 @@ public class BlockSettingsHolder
         }
     }
 
-    private void CopyRowColumn(Texture2D texture, int ySource, int yDestination, int x1, int x2)
+    private void CopyPixelRow(Texture2D texture, int ySource, int yDestination, int x1, int x2)
     {
         for (int x = x1; x <= x2; x++)
         {
@@ -77,12 +77,12 @@ public class BlockSettingsHolder
                 // corners from the freshly written columns.
                 CopyPixelColumn(tex, x1, x1 - 1, y1, y1 + height);
                 CopyPixelColumn(tex, x1 + width - 1, x1 + width, y1, y1 + height);
-                CopyRowColumn(tex, y1, y1 - 1, x1 - 1, x1 + width);
-                CopyRowColumn(tex, y1 + height - 1, y1 + height, x1 - 1, x1 + width);
+                CopyPixelRow(tex, y1, y1 - 1, x1 - 1, x1 + width);
+                CopyPixelRow(tex, y1 + height - 1, y1 + height, x1 - 1, x1 + width);
             }
         }
 
-        TextureHelper.SaveAsPng(tex, string.Format("C:\\GameplayAtlas.png"));
+        TextureHelper.SaveAsPng(tex, "C:\\GameplayAtlas.png");
         Object.DestroyImmediate(tex);
     }
 
@@ -130,7 +130,7 @@ public class BlockSettingsHolder
     private int[] LoadTokFrameIndexes(exAtlas container, string blockName, int indexFrom, int indexTo)
     {
         return Enumerable.Range(indexFrom, indexTo - indexFrom + 1)
-            .Select(nonRealIndex => container.GetIndexByName(string.Format("{0}-{1}", blockName, nonRealIndex)))
+            .Select(frameNumber => container.GetIndexByName(string.Format("{0}-{1}", blockName, frameNumber)))
             .ToArray();
     }
 

@@ -22,14 +22,14 @@ public class Building
 
         _buildingNumber = buildingNumber;
 
-        var buildingContiner = _building.gameObject.transform.parent;
+        var buildingContainer = _building.gameObject.transform.parent;
         // Every sibling except the building sprite counts as a window. Window names must be "w"
         // plus a 1-based index no greater than this count.
-        TotalWin = buildingContiner.childCount - 1;
+        TotalWin = buildingContainer.childCount - 1;
         _windows = new SpriteWrapperBase[TotalWin];
-        for (var i = 0; i < buildingContiner.childCount; i++)
+        for (var i = 0; i < buildingContainer.childCount; i++)
         {
-            var child = buildingContiner.GetChild(i).gameObject;
+            var child = buildingContainer.GetChild(i).gameObject;
             if (child.name.StartsWith("w"))
             {
                 var index = System.Convert.ToInt32(child.name.Substring(1));
@@ -77,7 +77,7 @@ public class Building
             // pick it twice.
             if (!SpriteHelper.IsVisible(w.gameObject))
             {
-                var blinkWindow = new BlinkWindow(w);
+                new BlinkWindow(w);
                 LightUpWin += 1;
                 SetBuildingColorByLightWindows();
                 cnt -= 1;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 public class GAAndroidUIManager : MonoBehaviour
 {
-	private bool page = false;
+	private bool isMenuPage = false;
 	
 	private void Update()
 	{
@@ -82,8 +82,8 @@ public class GAAndroidUIManager : MonoBehaviour
 
         if (GUI.Button(new Rect(posX, posY += offset, buttonWidth, buttonHeight), "Start Tracker 2 Accounts"))
         {
-            string slang = Application.systemLanguage.ToString();
-            switch (slang)
+            string systemLanguage = Application.systemLanguage.ToString();
+            switch (systemLanguage)
             {
                 case "Russian":
                 case "Ukrainian":
@@ -115,28 +115,28 @@ public class GAAndroidUIManager : MonoBehaviour
 			// The same price string goes into OrderTotal and ProductPrice, so with quantity 1 the
 			// totals agree.
 			var price = UnityEngine.Random.Range(1, 24).ToString()+"."+UnityEngine.Random.Range(0, 100).ToString("00");
-			string[] warIndex = {"test1", "test2","test3","test4"};
-			string[] warName = {"test1 Name", "test2 Name","test3 Name","test4 Name"};
-			int warInd = UnityEngine.Random.Range(0, warIndex.Length);
+			string[] productSkus = {"test1", "test2","test3","test4"};
+			string[] productNames = {"test1 Name", "test2 Name","test3 Name","test4 Name"};
+			int productIndex = UnityEngine.Random.Range(0, productSkus.Length);
 
-			Dictionary<string, string> list = new Dictionary<string, string>();
+			Dictionary<string, string> transaction = new Dictionary<string, string>();
 			// Appends a random 100–998 suffix so repeated presses send different transaction IDs.
-			list.Add("TransactionId",  "12345678901234567890.123456789012345"+UnityEngine.Random.Range(100, 999));
-			list.Add("OrderTotal", price ); //required
+			transaction.Add("TransactionId",  "12345678901234567890.123456789012345"+UnityEngine.Random.Range(100, 999));
+			transaction.Add("OrderTotal", price ); //required
 			
-			list.Add("Affiliation", "Google Play"); //required
-			list.Add("TotalTax", "0");
-			list.Add("TotalShippingCost", "0");
-			list.Add("CurrencyCode", "USD"); // "max_length": 10,
+			transaction.Add("Affiliation", "Google Play"); //required
+			transaction.Add("TotalTax", "0");
+			transaction.Add("TotalShippingCost", "0");
+			transaction.Add("CurrencyCode", "USD"); // "max_length": 10,
 
-			Dictionary<string, string> list2 = new Dictionary<string, string>();
-			list2.Add("SKU",  warIndex[warInd]);
-			list2.Add("ProductName",  warName[warInd]);
-			list2.Add("ProductPrice", price ); //required
-			list2.Add("ProductQuantity", "1");
-			list2.Add("ProductCategory", "category");
+			Dictionary<string, string> item = new Dictionary<string, string>();
+			item.Add("SKU",  productSkus[productIndex]);
+			item.Add("ProductName",  productNames[productIndex]);
+			item.Add("ProductPrice", price ); //required
+			item.Add("ProductQuantity", "1");
+			item.Add("ProductCategory", "category");
 
-			GAAndroid.purchaseCompleted(list, list2);
+			GAAndroid.purchaseCompleted(transaction, item);
 		}
 		
 		if(GUI.Button(new Rect(posX, posY+=offset, buttonWidth, buttonHeight), "send Exception"))
@@ -167,9 +167,9 @@ public class GAAndroidUIManager : MonoBehaviour
 		if(GUI.Button(new Rect(posX, posY+=offset, buttonWidth, buttonHeight), "SendView"))
 		{
 			// Toggled before sending, so the first press sends "Menu".
-			page = !page;
+			isMenuPage = !isMenuPage;
 			
-			if(page)
+			if(isMenuPage)
 			{
 				GAAndroid.SendView("Menu");
 			}

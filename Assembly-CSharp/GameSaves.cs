@@ -10,7 +10,7 @@ public static class GameSaves
     public class GameInfo
     {
         //сохранение очков за уровень
-        public int[] _saves = new int[15];
+        public int[] _saves = new int[LevelSettings.LevelCount];
 
         //включена ли музыка
         private bool _isMusicOn = true;
@@ -100,7 +100,6 @@ public static class GameSaves
     //загрузка данных
     private static GameInfo Load()
     {
-        var loadedGameInfo = BinarySaver.Load<GameInfo>(UserSettingsPath.GetPathToUserDataDat());
-        return loadedGameInfo;
+        return BinarySaver.Load<GameInfo>(UserSettingsPath.GetPathToUserDataDat());
     }
 }

@@ -26,7 +26,7 @@ public class GameplaySoundManager : MonoBehaviour
 		TokSoundBehavior.Resume();
 	}
 
-	void OnEventMusinOn(object obj)
+	void OnEventMusicOn(object obj)
 	{
 		bool isOn = (bool)obj;
 		if (isOn)
@@ -48,7 +48,7 @@ public class GameplaySoundManager : MonoBehaviour
 	{
 		EventLocator.Inst.Unsubscribe("EVENT_PAUSE", OnEventPause);
 		EventLocator.Inst.Unsubscribe("EVENT_RESUME", OnEventResume);
-		EventLocator.Inst.Unsubscribe("EVENT_MUSIC_ON_OFF", OnEventMusinOn);
+		EventLocator.Inst.Unsubscribe("EVENT_MUSIC_ON_OFF", OnEventMusicOn);
 		EventLocator.Inst.Unsubscribe("SHOW_WIN_SCREEN", OnShowWinScreen);
 	}
 
@@ -56,7 +56,7 @@ public class GameplaySoundManager : MonoBehaviour
 	{
 		EventLocator.Inst.Subscribe("EVENT_PAUSE", OnEventPause);
 		EventLocator.Inst.Subscribe("EVENT_RESUME", OnEventResume);
-		EventLocator.Inst.Subscribe("EVENT_MUSIC_ON_OFF", OnEventMusinOn);
+		EventLocator.Inst.Subscribe("EVENT_MUSIC_ON_OFF", OnEventMusicOn);
 		EventLocator.Inst.Subscribe("SHOW_WIN_SCREEN", OnShowWinScreen);
 
 		// All sources live on the camera object, so they are found by the name "Main Camera",

@@ -26,8 +26,7 @@ public class Lamps
 	int GetImageIndex(int lampIndex)
 	{
 		// Maps lamp 0..16 onto image 0..11, e.g. lamp 8 gives round(8*11/16)=round(5.5)=6.
-		int imageIndex = Mathf.RoundToInt(lampIndex * (IMAGE_LAMPS_COUNT - 1) / (float)(LAMPS_COUNT - 1));		
-		return imageIndex;
+		return Mathf.RoundToInt(lampIndex * (IMAGE_LAMPS_COUNT - 1) / (float)(LAMPS_COUNT - 1));
 	}
 
 	void CreateLamps()
@@ -77,22 +76,22 @@ public class Lamps
 	
 	public void Update()
 	{
-		float powerOld = _level.Power;
+		float power = _level.Power;
 
-		if (powerOld > _showedPower)
+		if (power > _showedPower)
 		{			
 			// Displayed power moves toward real power by at most 1 per frame, never overshooting.
-			_showedPower = Mathf.Clamp(_showedPower + _dtPower, 0f, powerOld);
+			_showedPower = Mathf.Clamp(_showedPower + _dtPower, 0f, power);
 		}
 
-		if (powerOld < _showedPower)
+		if (power < _showedPower)
 		{
-			_showedPower = Mathf.Clamp(_showedPower - _dtPower, powerOld, 200f);
+			_showedPower = Mathf.Clamp(_showedPower - _dtPower, power, 200f);
 		}
 
 		// Game over is checked against real power, not the displayed value, and is retried every
 		// frame while power stays at 100 or more.
-		if (powerOld >= 100)
+		if (power >= 100)
 		{
 			_level.LevelManager.TryGameOver();
 		}

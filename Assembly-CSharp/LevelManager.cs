@@ -119,10 +119,10 @@ public class LevelManager
 		SaveScore();
 
 		// Reaching index 14 (the 15th level) marks the end of the game on the win screen.
-		var isGameOver = LevelSettings.LevelIndex + 1 >= 15;
+		var isEndOfLevels = LevelSettings.LevelIndex + 1 >= LevelSettings.LevelCount;
 
 		SetState(GameplayState.LevelComplete);
-		_level.ShowWinScreen(isGameOver);
+		_level.ShowWinScreen(isEndOfLevels);
 		_level.SoundManager.PlaySoundWin();
 	}
 
@@ -131,9 +131,9 @@ public class LevelManager
 	/// </summary>
 	private void SaveScore()
 	{
-		var tryScore = GameSaves.Inst.GetLevelScore(LevelSettings.LevelIndex);
+		var savedScore = GameSaves.Inst.GetLevelScore(LevelSettings.LevelIndex);
 
-		if (_earnedScore > tryScore)
+		if (_earnedScore > savedScore)
 		{
 			GameSaves.Inst.SetLevelScore(LevelSettings.LevelIndex, _earnedScore);
 			GameSaves.Inst.Save();

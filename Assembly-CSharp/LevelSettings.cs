@@ -6,7 +6,7 @@ using System.Collections.Generic;
 /// </summary>
 public static class LevelSettings
 {
-    private const int LevelCount = 15;
+    public const int LevelCount = 15;
 
     /// <summary>
     /// The level's house in the city: Index 1..7, WindowsCount = lamps to light to pass.

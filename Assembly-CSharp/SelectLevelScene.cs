@@ -22,9 +22,9 @@ public class SelectLevelScene : MonoBehaviour
 
 	private void InitBoxLevels()
 	{
-		var key = GameObject.Find("SpriteLevel1").GetComponent<LevelButton>();
-		key.Init(1, false);
-		key.Clicked += LevelButton_Clicked;
+		var levelButton = GameObject.Find("SpriteLevel1").GetComponent<LevelButton>();
+		levelButton.Init(1, false);
+		levelButton.Clicked += LevelButton_Clicked;
 
 		// Grid spacing in world units; level 1 is the scene template and the others are clones,
 		// laid out 3 per row over 5 rows.
@@ -43,12 +43,12 @@ public class SelectLevelScene : MonoBehaviour
 				{
 					continue;
 				}
-				var newKey = ((GameObject) Instantiate(key.gameObject)).GetComponent<LevelButton>();
-				newKey.Sprite.Position = new Vector2(key.Sprite.Position.x + dx*x, key.Sprite.Position.y - dy*y);
+				var newLevelButton = ((GameObject) Instantiate(levelButton.gameObject)).GetComponent<LevelButton>();
+				newLevelButton.Sprite.Position = new Vector2(levelButton.Sprite.Position.x + dx*x, levelButton.Sprite.Position.y - dy*y);
 
 				// cnt is 1-based for display, while lock state uses the 0-based index.
-				newKey.Init(cnt, GameSaves.Inst.IsLevelLocked(cnt - 1));
-				newKey.Clicked += LevelButton_Clicked;
+				newLevelButton.Init(cnt, GameSaves.Inst.IsLevelLocked(cnt - 1));
+				newLevelButton.Clicked += LevelButton_Clicked;
 			}
 		}
 	}
