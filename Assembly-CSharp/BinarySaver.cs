@@ -32,7 +32,7 @@ public static class BinarySaver
     {
         if (!File.Exists(fileName))
         {
-            return (T)null;
+            return null;
         }
 
         try
@@ -40,14 +40,13 @@ public static class BinarySaver
             using (var fs = new FileStream(fileName, FileMode.Open))
             {
                 var bf = new BinaryFormatter();
-                var obj = bf.Deserialize(fs);
-                return (T)obj;
+                return (T)bf.Deserialize(fs);
             }
         }
         catch (Exception ex)
         {
             Logger.LogError(ex.ToString());
-            return (T)null;
+            return null;
         }
     }
 }

@@ -251,15 +251,11 @@ public class BlockController
     /// </summary>
     private RowAndColumnStruct GetRowAndColumnByPosition(Vector2 touchPosition)
     {
-        var areaTopLeft = _areaTopLeft;
-
-        var res = new RowAndColumnStruct
+        return new RowAndColumnStruct
         {
-            Row = Mathf.FloorToInt(-(touchPosition.y - areaTopLeft.y - BlockConst.HalfCellSize) / 40.32f),
-            Column = Mathf.FloorToInt((touchPosition.x - areaTopLeft.x + BlockConst.HalfCellSize) / 40.32f)
+            Row = Mathf.FloorToInt(-(touchPosition.y - _areaTopLeft.y - BlockConst.HalfCellSize) / 40.32f),
+            Column = Mathf.FloorToInt((touchPosition.x - _areaTopLeft.x + BlockConst.HalfCellSize) / 40.32f)
         };
-
-        return res;
     }
 
     /// <summary>
@@ -282,7 +278,7 @@ public class BlockController
         Vector3 mouseVector;
         if (InputHelper.IsClickOrTouch(out mouseVector, true))
         {
-            var block = GetBlockByPosition((Vector2)mouseVector);
+            var block = GetBlockByPosition(mouseVector);
             if (block != null)
                 block.RotateBlock();
         }

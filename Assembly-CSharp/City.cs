@@ -9,7 +9,7 @@ public class City
     {
         var objCity = GameObject.Find("City");
         var totalBuildings = objCity.transform.childCount - 1;
-        _buildings = new Building[totalBuildings]; // one child node is unsed (buildings)
+        _buildings = new Building[totalBuildings]; // one child node is unused (buildings)
 
         for (var i = 0; i < _buildings.Length; i++)
         {

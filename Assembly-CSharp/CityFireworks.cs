@@ -33,8 +33,7 @@ public class CityFireworks
         var r = (byte) ((argb & 0x00FF0000) >> 16);
         var g = (byte) ((argb & 0x0000FF00) >> 8);
         var b = (byte) ((argb & 0x000000FF) >> 0);
-        var unityColor = (Color32) new Color32(r, g, b, a);
-        return unityColor;
+        return new Color32(r, g, b, a);
     }
 
     public void Start()
@@ -109,8 +108,7 @@ public class CityFireworks
         // loop iterates.
         for (var i = 0; i < _parentObject.transform.childCount; i++)
         {
-            var o = _parentObject.transform.GetChild(i).gameObject;
-            UnityEngine.Object.Destroy(o);
+            UnityEngine.Object.Destroy(_parentObject.transform.GetChild(i).gameObject);
         }
     }
 }

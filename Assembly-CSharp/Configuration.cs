@@ -64,8 +64,7 @@ public static class Configuration
         {
             using (var fs = new FileStream(ConfigFileName, FileMode.Open))
             {
-                var obj = xs.Deserialize(fs);
-                Config = obj as ConfigurationInfo;
+                Config = xs.Deserialize(fs) as ConfigurationInfo;
             }
         }
         catch (Exception ex)

@@ -21,7 +21,7 @@ public class Fireworks : MonoBehaviour {
 	/// </summary>
 	IEnumerator ShootFirework(Vector2 touchPosition){
 		Ray ray = Camera.main.ScreenPointToRay(touchPosition);
-		Transform fireworkPrefab = (Transform)Instantiate(firework, ray.GetPoint(UnityEngine.Random.Range(closestDistance, furthestDistance)), Quaternion.identity);
+		Instantiate(firework, ray.GetPoint(UnityEngine.Random.Range(closestDistance, furthestDistance)), Quaternion.identity);
 		yield return true;
 
 	}

@@ -1,11 +1,11 @@
 using UnityEngine;
 
+/// <summary>
+/// Replays a recorded session: timed records drive block rotations, generation records replace
+/// random block generation.
+/// </summary>
 public class GameplayReplayer
 {
-	/// <summary>
-	/// Replays a recorded session: timed records drive block rotations, generation records replace
-	/// random block generation.
-	/// </summary>
 	GameplayRecorderConcrete.SaveInfo _replay;
 	BlockController _blockController;
 	float _currentTime;

@@ -84,8 +84,7 @@ public class HelpScreen
 	{
 		if (isFirst)
 		{
-			Texture2D t = (Texture2D) Resources.Load(_helpSprites[_currentSpriteNumber], typeof (Texture2D));
-			_spriteHelpBig.renderer.material.mainTexture = t;
+			_spriteHelpBig.renderer.material.mainTexture = (Texture2D) Resources.Load(_helpSprites[_currentSpriteNumber], typeof (Texture2D));
 		}
 		else
 		{

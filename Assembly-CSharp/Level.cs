@@ -58,7 +58,7 @@ public class Level : MonoBehaviour {
 		// The settings panel starts hidden off screen at y 370 and slides to 0 when paused.
 		_panelSettings.gameObject.SetActiveRecursively(false);
 		
-		ButPause.Clicked += ButPause_Clicked;;
+		ButPause.Clicked += ButPause_Clicked;
 		ButResume.Clicked += ButResume_Clicked;
 		ButRestart.Clicked += ButRestart_Clicked;
 		ButExit.Clicked += ButExit_Clicked;
@@ -86,8 +86,7 @@ public class Level : MonoBehaviour {
 		LevelManager = new LevelManager(this);
 		_lamps = new Lamps(this);
 
-		bool isRussion = UserSettingsPath.IsLanguageRu();
-		if (isRussion)
+		if (UserSettingsPath.IsLanguageRu())
 		{
 			ButResume.SetButtonImages("resume_rus", "resume2_rus");
 			ButRestart.SetButtonImages("restart_rus", "restart2_rus");
@@ -229,15 +228,14 @@ public class Level : MonoBehaviour {
 		}
 
 		SoundManager.StopBackgroundMusic();
-		System.Action methodWorking = delegate
+		SpriteHelper.ShadeBlackIn(ref _objBlack, delegate
 				{
 					ResumeImmediately(true);
 					SoundManager.Destroy();
 					// Unsubscribes the sound manager before the scene load, since its object is
 					// destroyed by the music fade and would otherwise stay subscribed.
 					Application.LoadLevel("selectlevel");
-				};
-		SpriteHelper.ShadeBlackIn(ref _objBlack, methodWorking);
+				});
 	
 	}
 
@@ -318,7 +316,7 @@ public class Level : MonoBehaviour {
 			SpriteHelper.SetX(_winScreen, 0);
 
 			// City and fireworks are created once and reused across wins in this scene.
-			_city = _city ?? (_city = new City());
+			_city = _city ?? new City();
 			_city.Prepare();
 			_city.LightUp(20);
 

@@ -38,8 +38,7 @@ public class MainMenuScene : MonoBehaviour
 		var resName = UserSettingsPath.IsLanguageRu() ? "Textures/new_menu2_rus" : "Textures/new_menu2";
 		bgSprite.renderer.material.mainTexture = (Texture2D) Resources.Load(resName,typeof(Texture2D));
 
-		var isRu = UserSettingsPath.IsLanguageRu();
-		if (isRu){
+		if (UserSettingsPath.IsLanguageRu()){
 			ButStart.SetButtonImages("play_rus","play2_rus");
 			ButMoreGames.SetButtonImages("moregames_rus","moregames2_rus");
 		}else{
@@ -53,8 +52,7 @@ public class MainMenuScene : MonoBehaviour
 		AnalyticLogger.LogMainScene();
 		Configuration.SetOrthographicCamera();
 
-		var isRu = UserSettingsPath.IsLanguageRu();
-		if (isRu)
+		if (UserSettingsPath.IsLanguageRu())
 		{
 			TextCredits.text = "Создатели\r\nИван Смирнов\r\nПётр Соколов\r\nОлег Морозов\r\n-Zed-\r\n\r\nCopyright 2013 Sample Studio Inc\r\nExample Games Ltd\r\n";
 		}else
