@@ -117,7 +117,7 @@ public static class AnalyticLogger
         LogButton(SceneType.Main, "fb_button", "РљРЅРѕРїРєР° Р¤РµР№СЃР±СѓРєР°");
     }
 
-    public static void LogMainSceneTweeterButton()
+    public static void LogMainSceneTwitterButton()
     {
         LogButton(SceneType.Main, "twitter_button", "РљРЅРѕРїРєР° РўРІРёС‚С‚РµСЂР°");
     }

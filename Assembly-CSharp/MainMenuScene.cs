@@ -84,7 +84,7 @@ public class MainMenuScene : MonoBehaviour
 			};
 		ButTwitter.Clicked += (o) =>
 			{
-				AnalyticLogger.LogMainSceneTweeterButton();
+				AnalyticLogger.LogMainSceneTwitterButton();
 				Application.OpenURL("http://twitter.com/sample_studio");
 			};
 		ButVkontakte.Clicked += (o) =>
