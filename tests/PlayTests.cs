@@ -1,14 +1,14 @@
-// One test a job of GAPS.md section 5, driven through the example's scenes as the program joins them.
+// One test for each thing the program does, driven through the example's scenes as the program joins them.
 using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class JobTests : GameTest
+public class PlayTests : GameTest
 {
     [Fact]
-    public void Job1_MainMenu()
+    public void MainMenuOpensSettingsHelpLinksAndLevelSelect()
     {
         Load("mainmenu");
         Assert.StartsWith("Credits\r\nIvan Smirnov", Text("TextCredits"));
@@ -76,7 +76,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job2_LevelSelect()
+    public void LevelSelectOpensUnlockedLevelsAndGoesBack()
     {
         Load("selectlevel");
         Player.Wait(0.5f);
@@ -114,7 +114,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job3_TapCompletesAChainLightsLampsAndWinsTheLevel()
+    public void TapCompletesAChainLightsLampsAndWinsTheLevel()
     {
         Load("level1");
         Assert.Equal("0/3", Text("TextTillEnd"));
@@ -159,7 +159,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job3_PausePanelResumesRestartsHelpsAndExits()
+    public void PausePanelResumesRestartsHelpsAndExits()
     {
         Load("level1");
         Player.Wait(0.5f);
@@ -216,7 +216,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job4_SavesAreReadAtTheNextStart()
+    public void SavesAreReadAtTheNextStart()
     {
         Load("level1");
         Click("ButPause");
@@ -241,7 +241,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job5_TutorialRebuildsItsBoardAndNextStartsLevel1()
+    public void TutorialRebuildsItsBoardAndNextStartsLevel1()
     {
         Load("tutorial");
         var b = Board();
@@ -264,7 +264,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job6_CityLightsWindowsInBatchesAndFireworksShoot()
+    public void CityLightsWindowsInBatchesAndFireworksShoot()
     {
         Load("city");
         var lit = (System.Func<int, int>)(n => Enumerable.Range(1, 10).Count(i => Shown(Obj("house" + n).transform.GetChild(i).gameObject)));
@@ -290,7 +290,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job7_ConfigurationSendsTheLogOverTcpAndShowsItOnScreen()
+    public void ConfigurationSendsTheLogOverTcpAndShowsItOnScreen()
     {
         var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         listener.Start();
@@ -330,7 +330,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job8_EveryViewReachesBothTrackersAndThePluginOnAndroid()
+    public void EveryViewReachesBothTrackersAndThePluginOnAndroid()
     {
         // Seed 1 deals a board with no chain at the start, so TryGameOver is not held back by one.
         var output = Run("mainmenu --android --seed 1", NewDir(), "C", "wait 0.6", "click ButSettings", "wait 0.5", "click ButHelp",
@@ -351,7 +351,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job9_TestSceneButtonsMessagesPauseAndQuitOnAndroid()
+    public void TestSceneButtonsMessagesPauseAndQuitOnAndroid()
     {
         var output = Run("GAAndroidTestScene --android --seed 1", NewDir(), "C", "click Start Tracker", "click Start Tracker 2 Accounts",
                          "click setDispatchPeriod 30", "click sendSocial", "click purchaseCompleted", "click send Exception",
@@ -378,7 +378,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job9_HardwareKeysQuitAndOffAndroidOnlyTheWebTrackerHears()
+    public void HardwareKeysQuitAndOffAndroidOnlyTheWebTrackerHears()
     {
         foreach (var key in new[] { KeyCode.Home, KeyCode.Escape, KeyCode.Menu })
         {
@@ -395,7 +395,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void Job10_RecordingPlaysBackOnAnotherBoard()
+    public void RecordingPlaysBackOnAnotherBoard()
     {
         Load("GAAndroidTestScene");
         var recorded = NewBoard();
